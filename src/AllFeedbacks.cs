@@ -233,10 +233,9 @@ namespace LibFeedback
             {
                 des = ver.ToString();
             }
-            // FileInfo concatenation results in the folder name followed by "./versions.txt".
-            if (new FileInfo(feedback_dir + "./versions.txt").Exists)
+            if (new FileInfo(feedback_dir + "/versions.txt").Exists)
             {
-                StreamReader sr = new StreamReader(feedback_dir + "./versions.txt");
+                StreamReader sr = new StreamReader(feedback_dir + "/versions.txt");
                 while (!sr.EndOfStream)
                 {
                     string v = sr.ReadLine();
@@ -493,7 +492,7 @@ namespace LibFeedback
                             StreamWriter sw = new StreamWriter(dir.FullName + "/" + g + ".txt");
                             // DateTime.MinValue means info.txt was not read.
                             if (date != DateTime.MinValue)
-                                sw.WriteLine("Feedbacks data taken from " + source + " on the " + date.ToString("dd-MMM-yyyy hh:mm:ss") + ".\r\n");
+                                sw.WriteLine("Feedbacks data taken from " + source + " on the " + date.ToString("dd-MMM-yyyy HH:mm:ss") + ".\r\n");
                             else
                                 sw.WriteLine("Feedbacks data taken from " + source + " on UNKNOWN date.\r\n");
 
