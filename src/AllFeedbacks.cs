@@ -51,18 +51,21 @@ namespace LibFeedback
                 {
                     // info.txt is expected to hold a date line, then a time line, then an origin
                     // line; the fields are taken by position.
-                    StreamReader sr = new StreamReader(directory_path + "/info.txt");
-                    string date = sr.ReadLine();
-                    string[] data1 = date.Split(' ');
-                    string time = sr.ReadLine();
-                    string[] data2 = time.Split(' ');
-                    string origin = sr.ReadLine();
-                    // The date line is read as day, month, year in words 1 to 3, and the time line
-                    // as hour, minute, second in words 1 to 3.
-                    this.date = new DateTime(Convert.ToInt32(data1[3]), Convert.ToInt32(data1[2]), Convert.ToInt32(data1[1]), Convert.ToInt32(data2[1]), Convert.ToInt32(data2[2]), Convert.ToInt32(data2[3]));
-                    // Text from character 7 of the origin line onward becomes the source name.
-                    source = origin.Substring(7);
-                    sr.Close();
+                    // The reader is closed even when a malformed line throws.
+                    using (StreamReader sr = new StreamReader(directory_path + "/info.txt"))
+                    {
+                        string date = sr.ReadLine();
+                        string[] data1 = date.Split(' ');
+                        string time = sr.ReadLine();
+                        string[] data2 = time.Split(' ');
+                        string origin = sr.ReadLine();
+                        // The date line is read as day, month, year in words 1 to 3, and the time line
+                        // as hour, minute, second in words 1 to 3.
+                        this.date = new DateTime(Convert.ToInt32(data1[3]), Convert.ToInt32(data1[2]), Convert.ToInt32(data1[1]), Convert.ToInt32(data2[1]), Convert.ToInt32(data2[2]), Convert.ToInt32(data2[3]));
+                        // Text from character 7 of the origin line onward becomes the source name.
+                        source = origin.Substring(7);
+                        sr.Close();
+                    }
                 }
                 //sets the feedback files list
                 files = feedback_dir.GetFiles("*.feedback");
@@ -242,8 +245,9 @@ namespace LibFeedback
                     string[] vers = v.Split(' ');
                     // Every line is checked, so when a number appears more than once the last
                     // matching line wins; the text after the number, including its leading space,
-                    // becomes the description.
-                    if (ver == Convert.ToInt64(vers[0]))
+                    // becomes the description. A line that doesn't start with a number is passed over.
+                    long n;
+                    if (long.TryParse(vers[0], out n) && (ver == n))
                     {
                         des = v.Substring(vers[0].Length);
                     }
