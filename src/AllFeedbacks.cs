@@ -350,50 +350,45 @@ namespace LibFeedback
             StreamWriter sw_trk = new StreamWriter(dir.FullName + "/tracks.txt");
             StreamWriter sw_seg = new StreamWriter(dir.FullName + "/segments.txt");
             //write element in summary mode
-            Vertex vTMP;
             // True when at least one vertex matches the track's upstream vertex ID.
-            bool IsUnderground;
-            Segment sTMP;
+            bool IsUpVtxFound;
             foreach (Event ev in events)
             {
                 ev.WriteSummary(ref sw_ev);
                 sw_ev.WriteLine();
                 foreach (Vertex v in ev.vertices)
                 {
-                    vTMP = v;
                     // Every row repeats the event columns first, so each row in a table stands on
                     // its own.
                     ev.WriteSummary(ref sw_vtx);
-                    vTMP.WriteSummary(ref sw_vtx);
+                    v.WriteSummary(ref sw_vtx);
                     sw_vtx.WriteLine();
                 }
                 foreach (Track t in ev.tracks)
                 {
-                    IsUnderground = false;
+                    IsUpVtxFound = false;
                     foreach (Vertex v in ev.vertices)
                     {
-                        vTMP = v;
                         // When more vertices carry the same ID, the track and its segments are
                         // written once for each match.
-                        if (t.ID_UPVTX == vTMP.ID_VERTEX)
+                        if (t.ID_UPVTX == v.ID_VERTEX)
                         {
                             ev.WriteSummary(ref sw_trk);
-                            vTMP.WriteSummary(ref sw_trk);
+                            v.WriteSummary(ref sw_trk);
                             t.WriteSummary(ref sw_trk);
                             sw_trk.WriteLine();
                             foreach (Segment s in t.segs)
                             {
-                                sTMP = s;
                                 ev.WriteSummary(ref sw_seg);
-                                vTMP.WriteSummary(ref sw_seg);
+                                v.WriteSummary(ref sw_seg);
                                 t.WriteSummary(ref sw_seg);
-                                sTMP.WriteSummary(ref sw_seg);
+                                s.WriteSummary(ref sw_seg);
                                 sw_seg.WriteLine();
                             }
-                            IsUnderground = true;
+                            IsUpVtxFound = true;
                         }
                     }
-                    if (!IsUnderground)
+                    if (!IsUpVtxFound)
                     {
                         ev.WriteSummary(ref sw_trk);
                         // Ten -1 columns stand in for the vertex columns when no upstream vertex
@@ -403,11 +398,10 @@ namespace LibFeedback
                         sw_trk.WriteLine();
                         foreach (Segment s in t.segs)
                         {
-                            sTMP = s;
                             ev.WriteSummary(ref sw_seg);
                             sw_seg.Write("-1 -1 -1 -1 -1 -1 -1 -1 -1 -1 ");
                             t.WriteSummary(ref sw_seg);
-                            sTMP.WriteSummary(ref sw_seg);
+                            s.WriteSummary(ref sw_seg);
                             sw_seg.WriteLine();
                         }
                     }
