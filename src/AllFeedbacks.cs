@@ -266,17 +266,17 @@ namespace LibFeedback
         {
             // Linear search keeps a single Version group per version number, in the order first
             // seen.
-            foreach (Version lb in versions)
+            foreach (Version vr in versions)
             {
-                if (ev.version == lb.version)
+                if (ev.version == vr.version)
                 {
-                    lb.AddRef(ref ev);
+                    vr.AddRef(ref ev);
                     return;
                 }
             }
-            Version newl = new Version(ev.version, GetVersionDescription(ev.version));
-            newl.AddRef(ref ev);
-            versions.Add(newl);
+            Version newv = new Version(ev.version, GetVersionDescription(ev.version));
+            newv.AddRef(ref ev);
+            versions.Add(newv);
         }
 
 

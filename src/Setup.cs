@@ -126,18 +126,18 @@ namespace LibFeedback
         public int GetNWrongFeedbacks()
         {
             int s = 0;
-            int ok;
+            int n;
             foreach (Event ev in events)
             {
                 if (ev.IsSelected)
                 {
-                    ok = 0;
+                    n = 0;
                     foreach (Error e in ev.errors)
                     {
                         if (e.level == Error.error_level.ERROR)
-                            ok++;
+                            n++;
                     }
-                    if (ok != 0)
+                    if (n != 0)
                         s++;
                 }
             }
