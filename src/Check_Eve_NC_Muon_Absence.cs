@@ -45,7 +45,6 @@ namespace LibFeedback
             {
                 foreach (Line l in mustfind)
                 {
-                    // The three -1 arguments are passed the same way by both checks shown here.
                     Error e = new Error(l, er_tp, er_lv, -1, -1, -1);
                     tmp.Add(e);
                 }
